@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class Debug_Controller : MonoBehaviour
+{
+
+
+
+}
