@@ -40,7 +40,7 @@ public class IntroTrailerSequence : MonoBehaviour {
 
     private AudioSource audioSource;
 
-    public Player_Outside_Movement player_Outside_Movement;
+    public Player_Outside_Intro_Controller player_Outside_Movement;
 
     public AudioSource backgroundMusic;
     public SpriteRenderer playersSprite;

@@ -31,7 +31,7 @@ public class Jeep_Intro_Controller : MonoBehaviour
     public AudioClip jeepStopEngineSound;
     AudioSource audioSource;
 
-    public Player_Outside_Movement player_Outside_Movement;
+    public Player_Outside_Intro_Controller player_Outside_Movement;
     Background_Moving_Object_List_Controller background_Moving_Object_List_Controller;
     Player_Outside_Intro_Controller player_Outside_Intro_Controller;
     public AudioSource backgroundMusic;
