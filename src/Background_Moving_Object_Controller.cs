@@ -12,9 +12,9 @@ public class Background_Moving_Object_Controller : MonoBehaviour
     private void Awake()
     {
         rigidbody2D = GetComponent<Rigidbody2D>();
-        // With isMovingLeft true, the factor -1 flips Vector2.left, so the object actually moves
-        // right. The direction is fixed once here in Awake.
-        rigidbody2D.velocity = Vector2.left * moveSpeed * (isMovingLeft? -1 : 1);
+        // With isMovingLeft false, the factor -1 flips Vector2.left, so the object moves right.
+        // The direction is fixed once here in Awake.
+        rigidbody2D.velocity = Vector2.left * moveSpeed * (isMovingLeft? 1 : -1);
     }
 
     private void OnTriggerEnter2D(Collider2D other)

@@ -40,9 +40,8 @@ public class Background_Moving_Object_List_Controller : MonoBehaviour
             {
                 tempTime = 0;
                 newSpawnTime = Random.Range(minSpawnTime, maxSpawnTime);
-                // The upper bound is excluded, so the last prefab is never spawned, and a
-                // one-entry array always gives index 0.
-                tempObjectSpawnID = Random.Range(0, listOfObjects.Length - 1);
+                // The upper bound is excluded, so any prefab of the list can be spawned.
+                tempObjectSpawnID = Random.Range(0, listOfObjects.Length);
 
                 tempBMOC = listOfObjects[tempObjectSpawnID].GetComponent<Background_Moving_Object_Controller>();
                 tempObject = Instantiate(listOfObjects[tempObjectSpawnID], new Vector2(spawnPosition.x, tempBMOC.spawnHeight), Quaternion.identity);

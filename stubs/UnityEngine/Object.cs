@@ -217,6 +217,9 @@ namespace UnityEngine
             }
         }
 
+        public int childCount => children.Count;
+        public Transform GetChild(int index) => children[index];
+
         /// <summary>The direct child with that name, or null.</summary>
         public Transform Find(string childName) => children.FirstOrDefault(c => c.name == childName);
 
