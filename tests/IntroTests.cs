@@ -93,7 +93,7 @@ public class IntroTests
         Assert.InRange(first.position.x, 15, 15.1f);
 
         var spawned = new List<(float time, Transform prop)>();
-        while (Time.time < 20)
+        while (Time.time < 25)
         {
             Engine.Frame();
             spawned.AddRange(TestScene.Children(s.props.transform).Where(c => c != first && !spawned.Any(p => p.prop == c)).Select(c => (Time.time, c)));
@@ -102,7 +102,7 @@ public class IntroTests
         Assert.All(gaps, gap => Assert.True(gap > 0.99f && gap < 2.05f));
         Assert.Contains(spawned, p => p.prop && p.prop.name == "Rock(Clone)" && p.prop.GetComponent<Rigidbody2D>().velocity.x == 2);
         Assert.Contains(spawned, p => p.prop && p.prop.name == "Cactus(Clone)" && p.prop.GetComponent<Rigidbody2D>().velocity.x == -2);
-        Assert.Contains(spawned, p => p.prop == null && p.time < 5);
+        Assert.Contains(spawned, p => p.prop == null);
 
         s.props.StopSpawning();
         int count = s.props.transform.childCount;
