@@ -61,8 +61,15 @@ public class PlayerPlatformerController : PhysicsObject
 
         isGrounded = grounded;
 
-        // Input, jumping and particles are skipped while dead, in a menu or frozen, so move stays
-        // zero and only extraForce still moves the player.
+        // A punch pushes the player up once.
+        if (punchPlayer)
+        {
+            velocity.y = punchForce;
+            punchPlayer = false;
+        }
+
+        // Input and jumping are skipped while dead, in a menu or frozen, so move stays zero and only
+        // extraForce still moves the player. The particles below run in every case.
         if (playerStats.isDead == false && gameManager.menuOpen == false && gameManager.freezePlayer == false)
         {
             // Coyote timer: it starts on the first airborne frame, but only if the jump window has
@@ -144,31 +151,30 @@ public class PlayerPlatformerController : PhysicsObject
                 isMoving = false;
             }
             #endregion
-
-
-            #region Particle Systems
-            if (particleSystem.isPlaying == true)
-            {
-                // Pausing rather than stopping lets the dust resume where it was once the menu
-                // closes.
-                if (gameManager.menuOpen)
-                {
-                    particleSystem.Pause();
-                }
-                else if (isMoving == false || grounded == false || playerStats.isDead == true)
-                {
-                    particleSystem.Stop();
-                }
-            }
-            else if (particleSystem.isStopped == true || particleSystem.isPaused == true)
-            {
-                if (isMoving == true && grounded == true && gameManager.menuOpen == false)
-                {
-                    particleSystem.Play();
-                }
-            }
-            #endregion
         }
+
+        #region Particle Systems
+        if (particleSystem.isPlaying == true)
+        {
+            // Pausing rather than stopping lets the dust resume where it was once the menu
+            // closes.
+            if (gameManager.menuOpen)
+            {
+                particleSystem.Pause();
+            }
+            else if (isMoving == false || grounded == false || playerStats.isDead == true)
+            {
+                particleSystem.Stop();
+            }
+        }
+        else if (particleSystem.isStopped == true || particleSystem.isPaused == true)
+        {
+            if (isMoving == true && grounded == true && gameManager.menuOpen == false)
+            {
+                particleSystem.Play();
+            }
+        }
+        #endregion
 
         // This sits outside the guard so the walk animation also ends while frozen.
         if (gameManager.freezePlayer == true)

@@ -57,6 +57,7 @@ public class Player_Controller : MonoBehaviour
     {
         gameManager = GameObject.Find("GameManager").GetComponent<Game_Manager>(); //Get the reference to the Game Manager
         laserSpeed = laserObject.GetComponent<Laser_Controller>().laserSpeed;
+        tempLaserReload = laserReloadTime; // A full counter, so the first press fires
         gameStats_Controller = GameObject.Find("HUD").GetComponent<GameStats_Controller>();
 
         // The lava controller exists only in the "Tower Escape" scene. The same check guards
@@ -78,7 +79,7 @@ public class Player_Controller : MonoBehaviour
                 canLaser = false;
             }
 
-            // Only raises punchPlayer. PlayerPlatformerController acts on it.
+            // Only raises punchPlayer. PlayerPlatformerController acts on it in ComputeVelocity.
             if (Input.GetKeyDown(KeyCode.K))
             {
                 playerPlatformer.punchPlayer = true;

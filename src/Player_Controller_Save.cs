@@ -67,6 +67,7 @@ public class Player_Controller_Save : MonoBehaviour
     private void Start()
     {
         laserSpeed = laserObject.GetComponent<Laser_Controller>().laserSpeed;
+        tempLaserReload = laserReloadTime; // A full counter, so the first press fires
     }
 
     #endregion

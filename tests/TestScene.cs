@@ -1,20 +1,56 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using Steamworks;
 using UnityEngine;
+using UnityEngine.UI;
+using static IntroOutsideScene;
 
 // The scripts share the engine's static state.
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Starts the engine afresh for a test: the scripts' static state too.</summary>
+/// <summary>Starts the engine afresh for a test, the scripts' static state and the saves too, and builds the common parts.</summary>
 static class TestScene
 {
     public static void New(string name, Action build)
     {
         BackgroundMusic_Controller.instance = null;
         Steam_Achievements.script = null;
+        SteamUserStats.ResetAllStats(true);
+        Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
         Engine.NewScene(name, build);
     }
 
     public static IEnumerable<Transform> Children(Transform parent) => Enumerable.Range(0, parent.childCount).Select(parent.GetChild);
+
+    /// <summary>The HUD with its texts and sprites, and the achievements on Steam.</summary>
+    public static GameStats_Controller Hud()
+    {
+        GameObject hud = Make("HUD", 0, 0);
+        hud.tag = "HUD";
+        foreach (string text in new[] { "GoldText", "DeathText" })
+        {
+            Make(text, 0, 0, hud).AddComponent<Text>();
+        }
+        foreach (string sprite in new[] { "GoldSprite", "DeathSprite" })
+        {
+            Make(sprite, 0, 0, hud).AddComponent<Image>();
+        }
+        hud.AddComponent<SaveLoad_Controller>();
+        GameObject steam = Make("Steam", 0, 0);
+        steam.AddComponent<SteamManager>();
+        steam.AddComponent<Steam_Achievements>();
+        return hud.AddComponent<GameStats_Controller>();
+    }
+
+    /// <summary>A laser template as the shooters hold it.</summary>
+    public static GameObject Laser(float speed)
+    {
+        GameObject laser = Engine.Prefab("Laser");
+        Body(laser);
+        Box(laser, 0.5f, 0.2f, true);
+        laser.AddComponent<Laser_Controller>().laserSpeed = speed;
+        return laser;
+    }
 }
