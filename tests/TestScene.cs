@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Cinemachine;
 using Steamworks;
 using UnityEngine;
 using UnityEngine.UI;
@@ -43,6 +44,18 @@ static class TestScene
         steam.AddComponent<Steam_Achievements>();
         return hud.AddComponent<GameStats_Controller>();
     }
+
+    /// <summary>Camera bounds 0 (enabled) and 1, and the confiner they steer.</summary>
+    public static CameraBounds_Controller CameraBounds()
+    {
+        CameraBounds_Controller bounds = Make("Camera Bounds", 0, 0).AddComponent<CameraBounds_Controller>();
+        bounds.CameraBoundList = new[] { Make("Bound 0", 0, 0).AddComponent<PolygonCollider2D>(), Make("Bound 1", 0, 0).AddComponent<PolygonCollider2D>() };
+        bounds.CameraBoundList[1].enabled = false;
+        bounds.cinemachineConfiner = Make("Camera", 0, 0).AddComponent<CinemachineConfiner>();
+        return bounds;
+    }
+
+    public static int Lasers() => GameObject.FindGameObjectsWithTag("Untagged").Count(o => o.name == "Laser(Clone)");
 
     /// <summary>A laser template as the shooters hold it.</summary>
     public static GameObject Laser(float speed)
