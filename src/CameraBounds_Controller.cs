@@ -16,10 +16,10 @@ public class CameraBounds_Controller : MonoBehaviour
             return;
         }
 
-        // The new bound is enabled before the old one is disabled, so passing the current index
+        // The old bound is disabled before the new one is enabled, so passing the current index
         // leaves it enabled.
-        CameraBoundList[newCameraBound].enabled = true;
         CameraBoundList[currentCameraBound].enabled = false;
+        CameraBoundList[newCameraBound].enabled = true;
         currentCameraBound = newCameraBound;
         cinemachineConfiner.m_BoundingShape2D = CameraBoundList[currentCameraBound];
         // The confiner caches its shape, so the cache is cleared after swapping.

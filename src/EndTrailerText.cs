@@ -112,7 +112,7 @@ public class EndTrailerText : MonoBehaviour {
         // before the loop stops.
         while(currentText.color.a > 0) {
             if(currentText == ShrineToAnubisText) {
-                toText.color = new Color(currentText.color.r, currentText.color.g, currentText.color.b, currentText.color.a + alphaChangeFadeIn);
+                toText.color = new Color(currentText.color.r, currentText.color.g, currentText.color.b, currentText.color.a - alphaChangeFadeOut);
             }
             currentText.color = new Color(currentText.color.r, currentText.color.g, currentText.color.b, currentText.color.a - alphaChangeFadeOut);
             yield return new WaitForSeconds(FadeOutTime);

@@ -87,9 +87,9 @@ public class Endgame_Text_Controller : MonoBehaviour
             {
                 currentGoldCount++;
                 currentText.text = "Gold Aquired " + currentGoldCount + "/" + totalGoldCount;
-                // Random.Range with ints excludes the upper bound, so the last clip in
-                // goldSoundList is never picked, and a one-clip list always plays element 0.
-                goldSound.clip = goldSoundList[Random.Range(0, goldSoundList.Length - 1)];
+                // Random.Range with ints excludes the upper bound, so any clip in goldSoundList
+                // can be picked.
+                goldSound.clip = goldSoundList[Random.Range(0, goldSoundList.Length)];
                 goldSound.Play();
                 yield return new WaitForSeconds(goldCountTime);
                 // Each tick gets shorter by goldDecreaseTimeAmount and the new value is kept in
