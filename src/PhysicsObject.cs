@@ -31,7 +31,10 @@ public class PhysicsObject : MonoBehaviour
 
     void FixedUpdate()
     {
-        rb2d = GetComponent<Rigidbody2D>();
+        if (rb2d == null)
+        {
+            rb2d = GetComponent<Rigidbody2D>();
+        }
         velocity += gravityModifier * Physics2D.gravity * Time.deltaTime;
         velocity.x = targetVelocity.x;
         grounded = false;

@@ -12,7 +12,11 @@ namespace Steamworks
         /// <summary>Stand-in only: how often StoreStats was called.</summary>
         public static int storeCount;
 
-        public static bool SetAchievement(string name) => unlocked.Add(name) || true;
+        public static bool SetAchievement(string name)
+        {
+            unlocked.Add(name);
+            return true;
+        }
 
         public static bool GetAchievement(string name, out bool achieved)
         {

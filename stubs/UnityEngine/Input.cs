@@ -8,7 +8,7 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    public enum KeyCode { None, Escape, Return, Space, K }
+    public enum KeyCode { None, Escape, K }
 
     /// <summary>The host presses buttons and keys and sets axes; a press or release is seen during the next frame only.</summary>
     public static class Input

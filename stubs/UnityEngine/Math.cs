@@ -175,7 +175,6 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float fixedTime { get; internal set; }
-        public static float deltaTime { get; internal set; } = 0.02f;
-        public static float fixedDeltaTime => 0.02f;
+        public static float deltaTime => Engine.Step;
     }
 }
