@@ -116,7 +116,7 @@ public class Anubis_Laser_Controller : MonoBehaviour
             tempLaserObject.transform.rotation = transform.rotation;
             // Velocity below comes from the boss's transform.up, so this turn only changes how the
             // laser sprite faces.
-            tempLaserObject.transform.Rotate(0, 0, -90);
+            tempLaserObject.transform.Rotate(0, 0, 90);
             tempLaserObject.GetComponent<Rigidbody2D>().velocity = new Vector2(transform.up.x, transform.up.y) * laserSpeed;
             sprite_Controller.ShootAnimation();
             audioSource.clip = fireBallSound;

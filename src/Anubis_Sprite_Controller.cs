@@ -76,7 +76,7 @@ public class Anubis_Sprite_Controller : MonoBehaviour
         if (allowFlip)
         {
             facingLeft = !facingLeft;
-            mySpriteRenderer.flipY = !mySpriteRenderer.flipY;
+            mySpriteRenderer.flipX = !mySpriteRenderer.flipX;
 
 
 

@@ -153,7 +153,7 @@ public class Endgame_Text_Controller : MonoBehaviour
             case "Shrine To Anubis Text":
                 return BraletroText;
             case "Morgan T. Text":
-                return GoldAquired;
+                return FontText;
             case "Font Text":
                 return GoldAquired;
             case "Gold Aquired Text":

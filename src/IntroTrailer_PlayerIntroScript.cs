@@ -82,6 +82,7 @@ public class IntroTrailer_PlayerIntroScript : PhysicsObject {
 
         } else if (collidedWithJeep && other.name == "Player Stop") {
             stopPlayer = true;
+            movePlayerRight = false;
             targetVelocity = Vector2.zero;
             animator.SetBool("IsWalking", false);
             particleSystem.Stop();

@@ -71,6 +71,7 @@ public class Player_Outside_Intro_Controller : PhysicsObject
         else if(collidedWithJeep && other.name == "Player Stop")
         {
             stopPlayer = true;
+            movePlayerRight = false;
             targetVelocity = Vector2.zero;
             animator.SetBool("IsWalking", false);
             particleSystem.Stop();

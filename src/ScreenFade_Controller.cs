@@ -47,6 +47,8 @@ public class ScreenFade_Controller : MonoBehaviour
 
             yield return new WaitForSeconds(screenShowTime);
         }
+        // Also when the overlay started clear or a step jumped past fadeControlLevel.
+        screenTransitioning = false;
     }
 
     private IEnumerator ScreenFade()
@@ -59,6 +61,8 @@ public class ScreenFade_Controller : MonoBehaviour
             fadeImage.color = new Color(fadeImage.color.r, fadeImage.color.g, fadeImage.color.b, i);
             yield return new WaitForSeconds(screenFadeTime);
         }
+        // The last step stops short of 1, so the screen is made fully opaque here.
+        fadeImage.color = new Color(fadeImage.color.r, fadeImage.color.g, fadeImage.color.b, 1);
         // Unlike ScreenShow, the flag clears only after the last step.
         screenTransitioning = false;
     }
@@ -90,6 +94,7 @@ public class ScreenFade_Controller : MonoBehaviour
                 fadeImage.color = new Color(fadeImage.color.r, fadeImage.color.g, fadeImage.color.b, i);
                 yield return new WaitForSeconds(preScreenFadeTime);
             }
+            fadeImage.color = new Color(fadeImage.color.r, fadeImage.color.g, fadeImage.color.b, 1);
         }
 
         if (ImmediateShow)

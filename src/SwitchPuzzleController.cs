@@ -75,8 +75,9 @@ public class SwitchPuzzleController : MonoBehaviour
             currentOrder.Add(switchNumber);
             if (currentOrder.Count == switchOrder.Length)
             {
-                // On the final switch the clip is left unchanged, so the last assigned clip plays
-                // again.
+                // The final switch plays the success sound too, even right after a wrong press.
+                audioSource.clip = successSound;
+                audioSource.volume = 1f;
                 OpenDoor();
             }
             else

@@ -99,7 +99,7 @@ public class HudTests
 
         fade.FadeScreen();
         Assert.True(Engine.RunUntil(() => !fade.screenTransitioning, 1));
-        Assert.True(image.color.a > 0.89f);
+        Assert.Equal(1, image.color.a);
 
         fade.ShowHideFade(true, true, 0, 0.2f, 0, 0.2f);
         Assert.Equal(1, image.color.a);
@@ -112,7 +112,7 @@ public class HudTests
         fade.ShowHideFade(false, false, 0.25f, 0.05f, 0.25f, 0.05f);
         Engine.Run(0.12f);
         Assert.Equal(0.5f, image.color.a);
-        Assert.True(Engine.RunUntil(() => image.color.a == 0.75f, 1));
+        Assert.True(Engine.RunUntil(() => image.color.a == 1, 1));
         Assert.True(Engine.RunUntil(() => !fade.screenTransitioning, 1));
         Assert.Equal(0.25f, image.color.a);
     }
@@ -194,12 +194,13 @@ public class HudTests
             e.music = Make("Music", 0, 0).AddComponent<AudioSource>();
             e.text = Make("Endgame Text", 0, 0).AddComponent<Endgame_Text_Controller>();
             e.goldSound = e.text.gameObject.AddComponent<AudioSource>();
-            e.lines = new[] { "Shrine To Anubis Text", "Morgan T. Text", "Gold Aquired Text", "Thank You Text" }
+            e.lines = new[] { "Shrine To Anubis Text", "Morgan T. Text", "Font Text", "Gold Aquired Text", "Thank You Text" }
                 .Select(name => { Text t = Make(name, 0, 0).AddComponent<Text>(); t.color = new Color(1, 1, 1, 0); return t; }).ToArray();
             e.text.ShrineToAnubisText = e.lines[0];
             e.text.BraletroText = e.lines[1];
-            e.text.GoldAquired = e.lines[2];
-            e.text.ThanksForPlayingText = e.lines[3];
+            e.text.FontText = e.lines[2];
+            e.text.GoldAquired = e.lines[3];
+            e.text.ThanksForPlayingText = e.lines[4];
             e.text.backgroundMusic = e.music;
             e.text.goldSoundList = new[] { Clip("Gold 1", 0.1f), Clip("Gold 2", 0.1f), Clip("Gold 3", 0.1f) };
             e.text.alphaChangeFadeIn = e.text.alphaChangeFadeOut = 0.25f;
@@ -229,8 +230,8 @@ public class HudTests
             shown.AddRange(e.lines.Where(t => t.color.a >= 1 && shown.LastOrDefault() != t.name).Select(t => t.name));
             sounds.Add(e.goldSound.clip);
         }
-        Assert.Equal(new[] { "Shrine To Anubis Text", "Morgan T. Text", "Gold Aquired Text", "Thank You Text" }, shown);
-        Assert.Equal("Gold Aquired 40/40", e.lines[2].text);
+        Assert.Equal(new[] { "Shrine To Anubis Text", "Morgan T. Text", "Font Text", "Gold Aquired Text", "Thank You Text" }, shown);
+        Assert.Equal("Gold Aquired 40/40", e.lines[3].text);
         Assert.Equal(3, sounds.Count(c => c != null));
         Assert.True(e.ufo.GetComponent<SpriteRenderer>().enabled);
         Engine.Run(1);

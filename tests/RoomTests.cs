@@ -160,7 +160,7 @@ public class RoomTests
         r.transform.position = new Vector3(15, 0, 0);
         Engine.Run(0.1f);
         Assert.False(lasers.canLaser);
-        Assert.True(boss.GetComponentInChildren<SpriteRenderer>().flipY);
+        Assert.True(boss.GetComponentInChildren<SpriteRenderer>().flipX);
         Assert.Same(flipped, lasers.shootingPosition);
         Engine.Run(1);
         Assert.Equal(6, animator.triggers.Count(t => t == "BossAttack"));
