@@ -71,8 +71,9 @@ public class EndTrailerText : MonoBehaviour {
     private void Start () {
         gameStats_Controller = GameObject.Find("HUD").GetComponent<GameStats_Controller>();
         game_Manager = GameObject.Find("GameManager").GetComponent<Game_Manager>();
-        // Forces the stored gold total to 40, the same figure that AddGold treats as all gold.
-        gameStats_Controller.numberOfGold = 40;
+        // Forces the stored gold total to totalGoldCount, the same figure that AddGold treats as
+        // all gold.
+        gameStats_Controller.numberOfGold = totalGoldCount;
     }
 
     private bool textStarted;
