@@ -132,7 +132,7 @@ public class PlayerPlatformerController : PhysicsObject
                 }
             }
 
-            if (spriteRenderer.flipX == true ? move.x > shellRadius : move.x < -0.01f)
+            if (spriteRenderer.flipX == true ? move.x > shellRadius : move.x < -shellRadius)
             {
                 spriteRenderer.flipX = !spriteRenderer.flipX;
                 isFacingRight = !isFacingRight;
