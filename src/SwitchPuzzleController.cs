@@ -73,17 +73,13 @@ public class SwitchPuzzleController : MonoBehaviour
         if (switchOrder[currentOrder.Count] == switchNumber)
         {
             currentOrder.Add(switchNumber);
+            // Every right press plays the success sound, the final one too, even right after a
+            // wrong press.
+            audioSource.clip = successSound;
+            audioSource.volume = 1f;
             if (currentOrder.Count == switchOrder.Length)
             {
-                // The final switch plays the success sound too, even right after a wrong press.
-                audioSource.clip = successSound;
-                audioSource.volume = 1f;
                 OpenDoor();
-            }
-            else
-            {
-                audioSource.clip = successSound;
-                audioSource.volume = 1f;
             }
             audioSource.Play();
         }
